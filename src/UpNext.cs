@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class UpNext : MonoBehaviour
+{
+
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}
