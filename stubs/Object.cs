@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -140,6 +139,11 @@ namespace UnityEngine
             return default(T);
         }
 
+        public T[] GetComponents<T>()
+        {
+            return components.Where(c => !c.destroyed).OfType<T>().ToArray();
+        }
+
         public T[] GetComponentsInChildren<T>()
         {
             var found = new List<T>();
@@ -155,6 +159,11 @@ namespace UnityEngine
             {
                 Collect(child.gameObject, found);
             }
+        }
+
+        public static GameObject Find(string name)
+        {
+            return Engine.Live().FirstOrDefault(go => go.name == name && go.activeInHierarchy);
         }
 
         public static GameObject[] FindGameObjectsWithTag(string tag)
