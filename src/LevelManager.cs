@@ -19,7 +19,7 @@ public class LevelManager : MonoBehaviour {
 
 		// The level only advances while the game is running and in play, so paused time does not
 		// count toward a level change.
-		if (GameManager.Current.state == GameState.Running && GameManager.Current.runningState == GameRunningState.Play) {
+		if (GameManager.Current.state == GameState.Running && GameManager.Current.runningState == RunningState.Normal) {
 			// With lastLevelChangeAt at 0 after Reset and a 30 second gap, the first increase
 			// happens once GameManager.time passes 30.
 			if (lastLevelChangeAt + Settings.Current.secondsBetweenLevelChange < GameManager.time) {

@@ -32,7 +32,7 @@ public class Player : MonoBehaviour {
             return;
         }
 
-        if (GameManager.Current.runningState != GameRunningState.Play) {
+        if (GameManager.Current.runningState != RunningState.Normal) {
             return;
         }
 

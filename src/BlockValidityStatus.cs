@@ -1,0 +1,5 @@
+public enum BlockValidityStatus {
+    Valid,
+    InvalidOutOfBounds,
+    InvalidCollisionWithGroup
+}

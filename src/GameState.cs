@@ -1,0 +1,6 @@
+public enum GameState {
+    Starting,
+    Running,
+    Ending,
+    Ended
+}

@@ -1,0 +1,6 @@
+public enum RunningState {
+    Normal,
+    ChoosingBomb,
+    Bombing,
+    DeletingLayers
+}

@@ -1,0 +1,14 @@
+public enum ThemeColor {
+    Red,
+    Green,
+    Blue,
+    Yellow,
+    Orange,
+    White,
+    LightGray,
+    DarkGray,
+    Black,
+    ButtonWhite,
+    GreyA,
+    DarkGreyA
+}
