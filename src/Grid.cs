@@ -429,6 +429,10 @@ public class Grid : MonoBehaviour {
 
         // Refreshed again after the cut-off deletes start.
         GameManager.Current.player.updateGrid();
+
+        // The shifted blocks take their new ring numbers now, before the next scan builds its
+        // layers from them.
+        StartCoroutine(GameManager.Current.player.updateBlockLayerNumbers());
     }
 
     /// <summary>
