@@ -33,4 +33,31 @@ public class AppDataManager : MonoBehaviour {
         // A new scene reads the saved record again.
         appData = null;
     }
+
+    void OnEnable() {
+        EventManager.Current.OnPurchaseComplete += OnPurchaseCompleteHandler;
+    }
+
+    void OnDisable() {
+        EventManager.Current.OnPurchaseComplete -= OnPurchaseCompleteHandler;
+    }
+
+    private void OnPurchaseCompleteHandler(PurchaseCompleteEventArgs e) {
+        if (!e.IsSuccess) {
+            return;
+        }
+
+        if (e.ProductId == IAPManager.kProductIDRemoveAds) {
+            AppData.hasRemovedAds = 1;
+        }
+        else if (e.ProductId == IAPManager.kProductIDMoreBombs) {
+            AppData.numBomb += 25;
+        }
+        else if (e.ProductId == IAPManager.kProductIDMoreSwapBlocks) {
+            AppData.numChangeNext += 25;
+        }
+        Save();
+
+        EventManager.Current.RaiseAfterPurchaseComplete(e);
+    }
 }
