@@ -22,6 +22,8 @@ public class ThemeDefinition : MonoBehaviour {
     public Color colourDarkGray;
     public Color colourBlack;
     public Color colourButtonWhite;
+    public Color colourGreyA;
+    public Color colourDarkGreyA;
 
     #endregion
 }

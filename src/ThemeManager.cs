@@ -106,6 +106,10 @@ public class ThemeManager : MonoBehaviour {
                 return themeDefinition.colourBlack;
             case ThemeColor.ButtonWhite:
                 return themeDefinition.colourButtonWhite;
+            case ThemeColor.GreyA:
+                return themeDefinition.colourGreyA;
+            case ThemeColor.DarkGreyA:
+                return themeDefinition.colourDarkGreyA;
             default:
                 // Any ThemeColor added without a mapping here throws at runtime.
                 throw new Exception("Not configured color mapping for ThemeColor - " + themeColor.ToString());
