@@ -32,8 +32,14 @@ public class ScoreManager : MonoBehaviour {
         EventManager.Current.OnBlocksCutOff -= OnBlocksCutOffHandler;
     }
 
+    /// <summary>
+    /// Each cut-off block is worth pointsForCutOffBlock, with no multi-layer multiplier, times the
+    /// level.
+    /// </summary>
     void OnBlocksCutOffHandler(MultiBlockEventArgs e) {
-
+        int levelMultiplier = LevelManager.Current.level;
+        int scoreDelta = e.Blocks.Count * Settings.Current.pointsForCutOffBlock;
+        ChangeScore(scoreDelta, 1, levelMultiplier);
     }
 
     /// <summary>
