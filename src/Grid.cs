@@ -663,7 +663,7 @@ public class Grid : MonoBehaviour {
         {
             if (edge[0].transform.position.y < h - 1)
             {
-                for (float newY = edge[0].transform.position.y + 1; newY < h; newY++)
+                for (float newY = Mathf.Round(edge[0].transform.position.y) + 1; newY < h; newY++)
                 {
                     for (float newX = edge[0].transform.position.x; newX < edge[0].transform.position.x + edge.Length; newX++) // each block is 1 unit apart
                     {
@@ -677,7 +677,7 @@ public class Grid : MonoBehaviour {
         {
             if (edge[0].transform.position.x < w - 1)
             {
-                for (float newX = edge[0].transform.position.x + 1; newX < w; newX++)
+                for (float newX = Mathf.Round(edge[0].transform.position.x) + 1; newX < w; newX++)
                 {
                     for (float newY = edge[0].transform.position.y; newY >= edge[0].transform.position.y - edge.Length + 1; newY--) // each block is 1 unit apart
                     {
@@ -691,7 +691,7 @@ public class Grid : MonoBehaviour {
         {
             if (edge[0].transform.position.y > 0)
             {
-                for (float newY = edge[0].transform.position.y - 1; newY >= 0; newY--)
+                for (float newY = Mathf.Round(edge[0].transform.position.y) - 1; newY >= 0; newY--)
                 {
                     for (float newX = edge[0].transform.position.x; newX >= edge[0].transform.position.x - edge.Length + 1; newX--) // each block is 1 unit apart
                     {
@@ -705,7 +705,7 @@ public class Grid : MonoBehaviour {
         {
             // No early guard is needed here: when edge[0] sits at x = 0 the loop starts at -1 and
             // does not run.
-            for (float newX = edge[0].transform.position.x - 1; newX >= 0; newX--)
+            for (float newX = Mathf.Round(edge[0].transform.position.x) - 1; newX >= 0; newX--)
             {
                 for (float newY = edge[0].transform.position.y; newY <= edge[0].transform.position.y + edge.Length - 1; newY++) // each block is 1 unit apart
                 {
