@@ -40,6 +40,6 @@ public abstract class Play : IDisposable
     public void Dispose()
     {
         Engine.DestroyAll();
-        Directory.Delete(dataPath, true);
+        if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
     }
 }
