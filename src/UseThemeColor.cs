@@ -23,6 +23,11 @@ public class UseThemeColor : MonoBehaviour
     void OnEnable()
     {
         EventManager.Current.OnThemeChanged += OnThemeChangedHandler;
+        // A theme may have changed while it was hidden.
+        if (hasSet)
+        {
+            UpdateColor();
+        }
     }
 
     void OnDisable()
