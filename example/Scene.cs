@@ -392,6 +392,7 @@ public class Scene
         {
             bomb = game.bomb.transform.Cast<Transform>().Select(t => grid.roundVec2(t.position)).ToList();
         }
+        // The player and its blocks are not seen once it has shrunk away at game over.
         bool playerShown = player.gameObject.activeInHierarchy && player.localScale.x > 0f;
         for (int y = grid.h - 1; y >= 0; y--)
         {
@@ -401,8 +402,8 @@ public class Scene
                 Transform t = grid.grid[x, y];
                 if (bomb.Contains(cell)) sb.Append('*');
                 else if (playerShown && grid.roundVec2(player.position) == cell) sb.Append('@');
-                else if (t != null) sb.Append(t.parent == player ? '#' : 'o');
-                else sb.Append('.');
+                else if (t != null && t.parent != player) sb.Append('o');
+                else sb.Append(t != null && playerShown ? '#' : '.');
             }
             sb.Append('\n');
         }
