@@ -299,7 +299,6 @@ namespace UnityEngine
             {
                 co.done = true;
             }
-            invokes.RemoveAll(i => ReferenceEquals(i.Item1, owner) && owner.destroyed);
         }
 
         internal static void Invoke(MonoBehaviour owner, string methodName, float seconds)
@@ -328,7 +327,6 @@ namespace UnityEngine
             }
             co.frame = frame;
             co.waitingOn = yielded as Coroutine;
-            if (yielded is IEnumerator) co.waitingOn = co.owner.StartCoroutine((IEnumerator)yielded);
             if (yielded is WaitForSeconds)
             {
                 co.wait = Coroutine.Wait.Seconds;

@@ -197,7 +197,5 @@ namespace UnityEngine
             get { return isEnabled; }
             set { isEnabled = value; Engine.Refresh(owner); }
         }
-
-        public bool isActiveAndEnabled { get { return isOn; } }
     }
 }
