@@ -149,21 +149,15 @@ public class ScreenTests : Play
 // What the game writes to standard output (Application.OpenURL) or to its log on standard error.
 static class Capture
 {
-    public static string Out(Action action)
-    {
-        var writer = new StringWriter();
-        TextWriter old = Console.Out;
-        Console.SetOut(writer);
-        try { action(); } finally { Console.SetOut(old); }
-        return writer.ToString();
-    }
+    public static string Out(Action action) { return Into(() => Console.Out, Console.SetOut, action); }
+    public static string Log(Action action) { return Into(() => Console.Error, Console.SetError, action); }
 
-    public static string Log(Action action)
+    static string Into(Func<TextWriter> current, Action<TextWriter> set, Action action)
     {
         var writer = new StringWriter();
-        TextWriter old = Console.Error;
-        Console.SetError(writer);
-        try { action(); } finally { Console.SetError(old); }
+        TextWriter old = current();
+        set(writer);
+        try { action(); } finally { set(old); }
         return writer.ToString();
     }
 }
