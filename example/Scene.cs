@@ -413,7 +413,7 @@ public class Scene
             LevelManager.Current.level, ScoreManager.Current.score, data.highscore, data.numBomb, data.numChangeNext, next == "" ? "-" : next);
         CanvasManager canvas = CanvasManager.Current;
         sb.AppendFormat("view {0} modal {1}", canvas.currentView ? canvas.currentView.name : "-", canvas.currentModalView ? canvas.currentModalView.name : "-");
-        foreach (Text text in canvas.canvas.GetComponentsInChildren<Text>().Where(t => t.text != ""))
+        foreach (Text text in canvas.canvas.GetComponentsInChildren<Text>().Where(t => !string.IsNullOrEmpty(t.text)))
         {
             sb.Append("\n" + text.name + ": " + text.text.Replace("\n", " ").Trim());
         }

@@ -77,8 +77,8 @@ public class ScreenTests : Play
         Run("click PromptDialog BtnClose_Click");
         Assert.Equal(new[] { "view MainMenuView modal -" }, Board().Skip(12));
         Assert.Equal(1, closed);
-        // A later prompt without a callback does not call the old one.
-        CanvasManager.Current.ShowPromptModal("AGAIN", "");
+        // A later prompt without a callback (or message, as the example's click leaves it null) does not call the old one.
+        Run("click CanvasManager ShowPromptModal AGAIN");
         Assert.Equal("Title: AGAIN", Board()[13]);
         Run("click PromptDialog BtnClose_Click");
         Assert.Equal(1, closed);
