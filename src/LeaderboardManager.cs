@@ -79,6 +79,12 @@ public class LeaderboardManager : MonoBehaviour {
         }
     }
 
+    public void SetDoesWantLeaderboards(bool doesWantLeaderboards) {
+        AppDataManager.AppData.doesWantLeaderboards = doesWantLeaderboards;
+        AppDataManager.Save();
+        EventManager.Current.RaiseDoesWantLeaderboardsChanged();
+    }
+
     public string NotLoggedInMessage {
         get {
             return storeLeaderboardManager.GetNotLoggedInMessage();

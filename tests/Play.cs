@@ -40,6 +40,8 @@ public abstract class Play : IDisposable
     public void Dispose()
     {
         Engine.DestroyAll();
+        // The stand-in's sign-in outlives a scene in this process; the next test starts signed out.
+        (UnityEngine.Social.Active as GooglePlayGames.PlayGamesPlatform)?.SignOut();
         if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
     }
 }

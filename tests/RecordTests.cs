@@ -13,10 +13,10 @@ public class RecordTests : Play
         return scores["YOUR_LEADERBOARD_ID"];
     }
 
-    static void WantLeaderboards(bool wants)
+    // The player's choice, as a menu's leaderboards switch makes it.
+    void WantLeaderboards(bool wants)
     {
-        AppDataManager.AppData.doesWantLeaderboards = wants;
-        AppDataManager.Save();
+        Run("click LeaderboardManager SetDoesWantLeaderboards " + (wants ? 1 : 0));
     }
 
     // A debug build's run: the test group's ring is caught for 80 points, then the player climbs until no group fits.
@@ -34,16 +34,17 @@ public class RecordTests : Play
         Run("wait 2.1");
         Assert.False(UnityEngine.Social.localUser.authenticated);
         WantLeaderboards(true);
+        Assert.True(UnityEngine.Social.localUser.authenticated);
+        // A restarted app starts signed out.
+        ((PlayGamesPlatform)UnityEngine.Social.Active).SignOut();
         scene = new Scene(seed: 1);
         Run("wait 1.5");
         Assert.False(UnityEngine.Social.localUser.authenticated);
         Run("wait 0.6");
         Assert.True(UnityEngine.Social.localUser.authenticated);
         WantLeaderboards(false);
-        EventManager.Current.RaiseDoesWantLeaderboardsChanged();
         Assert.False(UnityEngine.Social.localUser.authenticated);
         WantLeaderboards(true);
-        EventManager.Current.RaiseDoesWantLeaderboardsChanged();
         Assert.True(UnityEngine.Social.localUser.authenticated);
     }
 
