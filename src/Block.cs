@@ -16,11 +16,11 @@ public class Block : PlaceholderBlock {
     }
 
     /// <summary>
-    /// Rings go round the five block colours, the first ring red.
+    /// Rings go round the five block colours, the first ring red; a block with no ring number (0) takes the first.
     /// </summary>
     public ThemeColor GetLayerColor() {
         ThemeColor[] colors = { ThemeColor.Red, ThemeColor.Green, ThemeColor.Blue, ThemeColor.Yellow, ThemeColor.Orange };
-        return colors[(currentLayer - 1) % colors.Length];
+        return colors[System.Math.Max(currentLayer - 1, 0) % colors.Length];
     }
 
     /// <summary>

@@ -59,7 +59,7 @@ public class UseThemeColor : MonoBehaviour
                 yield return null;
             }
 
-            Color lerpColor = Color.Lerp(oldColor, newColor, anim.blockChangeColorAnimCurve.Evaluate(timer / anim.blockChangeColorTimeSeconds));
+            Color lerpColor = Color.Lerp(oldColor, newColor, AnimationController.Current.blockChangeColorAnimCurve.Evaluate(timer / AnimationController.Current.blockChangeColorTimeSeconds));
             UpdateColor(lerpColor);
             timer += GameManager.deltaTime;
             yield return null;

@@ -57,6 +57,18 @@ public class PowerUpTests : Play
     }
 
     [Fact]
+    public void ACancelledBombRipplesOverCaughtBlocksLeftWithNoRingNumber()
+    {
+        // The first bomb takes the player's only ring-1 block, so the next group caught keeps ring number 0.
+        scene = new Scene(seed: 3);
+        string log = Capture.Log(() => Run("click GameManager BeginStartingGame 1", "click CanvasManager ShowView GameView", "wait 6", "key UpArrow", "wait 0.5",
+            "click FeatureBombPanel Btn_Click", "wait 0.5", "key Space", "wait 1", "key DownArrow", "key DownArrow", "key DownArrow", "wait 6", "key UpArrow",
+            "wait 1", "click FeatureBombPanel Btn_Click", "wait 0.5", "click FeatureBombPanel Btn_Click", "wait 1"));
+        Assert.DoesNotContain("exception:", log);
+        Assert.StartsWith("state Running Normal", Board()[11]);
+    }
+
+    [Fact]
     public void WithNoBombsLeftTheBombButtonDoesNothing()
     {
         AppDataManager.AppData.numBomb = 0;
