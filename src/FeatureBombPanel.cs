@@ -9,6 +9,7 @@ public class FeatureBombPanel : MonoBehaviour
     private void OnEnable()
     {
         EventManager.Current.OnFeatureBombExploded += OnFeatureBombExplodedHandler;
+        UpdateDisplay(true);
     }
 
     private void OnDisable()

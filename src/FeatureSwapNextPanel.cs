@@ -6,6 +6,11 @@ public class FeatureSwapNextPanel : MonoBehaviour
     public GameObject Btn;
     public GameObject Lbl;
 
+    private void OnEnable()
+    {
+        UpdateDisplay(true);
+    }
+
     public void Btn_Click()
     {
         int numChangeNext = AppDataManager.AppData.numChangeNext;

@@ -39,6 +39,7 @@ public class GameplayTests : Play
         Assert.Equal(new[] { "....oo.....", "....oo.....", "..........." }, screen[0..3]);
         Assert.Equal(".....@.....", screen[5]);
         Assert.Equal("state Running Normal level 1 score 0 highscore 0 bombs 3 swaps 3 next I(Clone)", screen[11]);
+        Assert.Equal(new[] { "view GameView modal -", "LblBomb: 3", "LblSwapNext: 3" }, screen[12..]);
         Assert.Equal(new[] { 1f }, PlaceholderScales());
         Assert.Equal(new Vector3(12, 10, 0), GameObject.FindGameObjectsWithTag("NextGroup").Single().transform.position);
     }
