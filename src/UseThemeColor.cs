@@ -6,14 +6,11 @@ using UnityEngine.UI;
 public class UseThemeColor : MonoBehaviour
 {
     public ThemeColor themeColor;
-    AnimationController anim;
     public float alpha = 1f;
     bool hasSet = false;
 
     void Start()
     {
-        anim = AnimationController.Current;
-
         if (!hasSet)
         {
             UpdateColor();
