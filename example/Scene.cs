@@ -141,8 +141,8 @@ public class Scene
         settings.secondsBetweenLevelChange = 30f;
         settings.pointsForBlock = 10;
         settings.pointsForCutOffBlock = 5;
-        settings.minSecondsBetweenBlockMove = 1f;
-        settings.maxSecondsBetweenBlockMove = 0.25f;
+        settings.minSecondsBetweenBlockMove = 0.25f;
+        settings.maxSecondsBetweenBlockMove = 1f;
         settings.spriteMoon = new Sprite();
         settings.spriteSun = new Sprite();
         settings.appStoreLink = "https://apps.apple.com/app/id0000000000";

@@ -158,14 +158,14 @@ public class GameManager : MonoBehaviour {
 
 	private void RecalculateSecondsBetweenBlockMove() {
 		if (LevelManager.Current.level <= 1) {
-			secondsBetweenBlockMove = Settings.Current.minSecondsBetweenBlockMove;
+			secondsBetweenBlockMove = Settings.Current.maxSecondsBetweenBlockMove;
 			return;
 		}
 
 		float diffSeconds = Settings.Current.maxSecondsBetweenBlockMove - Settings.Current.minSecondsBetweenBlockMove;
 		float progress = (LevelManager.Current.level - 1.0f) / (Settings.Current.maxLevel - 1);
 
-		secondsBetweenBlockMove = Settings.Current.minSecondsBetweenBlockMove + progress * diffSeconds;
+		secondsBetweenBlockMove = Settings.Current.maxSecondsBetweenBlockMove - progress * diffSeconds;
 	}
 
 	private IEnumerator GameOverInSeconds(float seconds) {
