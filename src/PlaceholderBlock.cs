@@ -41,7 +41,7 @@ public class PlaceholderBlock : MonoBehaviour {
 
             if (transform == null) {
                 // weird sometimes happens with the android
-                break;
+                yield break;
             }
 
             // Scale towards the ripple size
@@ -56,7 +56,7 @@ public class PlaceholderBlock : MonoBehaviour {
 
         }
 
-        // Restores normal scale however the loop ended.
+        // Restores normal scale once the ripple has run.
         transform.localScale = normalScale;
     }
 

@@ -53,7 +53,7 @@ public class UseThemeColor : MonoBehaviour
         {
             if (transform == null)
             {
-                yield return null;
+                yield break;
             }
 
             Color lerpColor = Color.Lerp(oldColor, newColor, AnimationController.Current.blockChangeColorAnimCurve.Evaluate(timer / AnimationController.Current.blockChangeColorTimeSeconds));
