@@ -14,7 +14,7 @@ public class StorageService
         string path = Application.persistentDataPath + "/" + key + ".bin";
 
         BinaryFormatter bf = new BinaryFormatter();
-        FileStream stream = new FileStream(path, FileMode.Create);
+        using FileStream stream = new FileStream(path, FileMode.Create);
 
         bf.Serialize(stream, objectToSave);
         stream.Close();
@@ -30,7 +30,7 @@ public class StorageService
         }
 
         BinaryFormatter bf = new BinaryFormatter();
-        FileStream stream = new FileStream(path, FileMode.Open);
+        using FileStream stream = new FileStream(path, FileMode.Open);
 
         System.Object objectLoad = bf.Deserialize(stream);
         stream.Close();
