@@ -39,11 +39,11 @@ public class ThemeManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Each change instantiates a new theme under this object; the previous instance is not
-    /// destroyed here.
+    /// Each change instantiates a new theme under this object and destroys the previous instance.
     /// </summary>
     void ChangeTheme(GameObject themePrefab)
     {
+        Destroy(currentTheme);
         currentTheme = Instantiate(
             themePrefab,
             Vector3.zero,
