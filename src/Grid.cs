@@ -75,7 +75,7 @@ public class Grid : MonoBehaviour {
 		{
 			for (int y = 0; y < h; y++)
 			{
-				GameObject placeholderBlock = Instantiate(placeholderBlockPrefab, new Vector3(x, y, 0), Quaternion.identity, transform) as GameObject; // create a black square
+				GameObject placeholderBlock = Instantiate(placeholderBlockPrefab, new Vector3(x, y, 0), Quaternion.identity, transform); // create a black square
 				placeholderBlock.transform.localScale = Vector3.zero; // set is size to 0 so it dosn't show yet
 				placeholderGrid[x, y] = placeholderBlock.transform; // set this in the grid
 			}

@@ -28,14 +28,12 @@ public class TestManager : MonoBehaviour {
         // doContinueAfter branch, which also disables this manager.
         GameManager.Current.spawner.gameObject.SetActive(false);
 
-        GameObject gameObject = null;
-
         if (Input.GetKeyDown(KeyCode.T)) {
 
             // spawn at player position
-            gameObject = (GameObject)Instantiate(testGroupPrefab, GameManager.Current.player.transform.position + new Vector3(-1f, -1f, 0f), Quaternion.identity);
+            GameObject testGroup = Instantiate(testGroupPrefab, GameManager.Current.player.transform.position + new Vector3(-1f, -1f, 0f), Quaternion.identity);
             // The new group must be written into the grid so collisions with it are detected.
-            gameObject.GetComponent<Group>().updateGrid();
+            testGroup.GetComponent<Group>().updateGrid();
 
             // Set spawner enabled & spawn the next group
 

@@ -48,7 +48,7 @@ public class ThemeManager : MonoBehaviour {
             themePrefab,
             Vector3.zero,
             Quaternion.identity,
-            this.transform) as GameObject;
+            this.transform);
 
         // Listeners should reread colours on this event, since GetColor always reads the newest
         // instance.
