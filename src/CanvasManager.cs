@@ -80,9 +80,7 @@ public class CanvasManager : MonoBehaviour {
 	}
 
 	public void MainMenuView_ViewAltaVan() {
-		string tempPath = string.Empty;
-		tempPath = "https://play.google.com/store/apps/developer?id=Example%20Developer&hl=en";
-		Application.OpenURL (tempPath);
+		Application.OpenURL ("https://play.google.com/store/apps/developer?id=Example%20Developer&hl=en");
 	}
 
 	public Vector2 GetAdContainerSize() {

@@ -85,14 +85,14 @@ public class GameManager : MonoBehaviour {
 		player.Reset (); // resets player
 		bomb.Reset (); // resets bomb
 
-		StartCoroutine(player.GetComponent<Player>().StartAppear ()); // start appearing the player
+		StartCoroutine(player.StartAppear ()); // start appearing the player
 		upNext.SetActive (true); // makes upNext visibile
 		StartCoroutine(spawner.StartSpawner()); // starts the spawner
 		StartCoroutine(Grid.Current.startAppear(player.transform.position)); // runs grid appear animation starting with player
 		float timeTillSpawn = AnimationController.Current.placeholderBlockAppearTimeSeconds + Grid.Current.w * AnimationController.Current.placeholderBlockAppearTimeDelaySeconds;
 		Debug.Log ("timeTillSpawn = " + timeTillSpawn);
 		StartCoroutine(spawner.SpawnNext(timeTillSpawn)); // spawns next group once the grid has appeared
-		player.GetComponent<Player>().updateGrid();
+		player.updateGrid();
 	}
 
 	private void OnLayersCompletedHandler(MultiLayerEventArgs e) {
@@ -106,7 +106,7 @@ public class GameManager : MonoBehaviour {
 		AudioManager.Current.PlaySfx (AudioManager.Current.sfxGameOver);
 		Block block = e.Blocks.FirstOrDefault ();
 		Vector3 startVector = (block != null ? block.transform.position : player.transform.position);
-		StartCoroutine(player.GetComponent<Player>().StartEndGame ()); // ends the player
+		StartCoroutine(player.StartEndGame ()); // ends the player
 		bomb.Reset ();
 		StartCoroutine(Grid.Current.startDestroy (startVector)); // starts destroying current blocks from the causing block
 		StartCoroutine(spawner.StartUpNextHide ()); // hides up next group

@@ -370,8 +370,7 @@ public class Grid : MonoBehaviour {
         subseqeuentDelay = 0;
         foreach (Block block in blocksAbove)
         {
-            Block b = block.GetComponent<Block>();
-            StartCoroutine(b.MoveBy(Vector2.down * layers.Count(), subseqeuentDelay)); // move blocks above to take their place after increasing delay
+            StartCoroutine(block.MoveBy(Vector2.down * layers.Count(), subseqeuentDelay)); // move blocks above to take their place after increasing delay
             subseqeuentDelay += SUBSEQUENT_DELAY_CONST; // increment the delay
         }
 
@@ -382,8 +381,7 @@ public class Grid : MonoBehaviour {
         subseqeuentDelay = 0;
         foreach (Block block in blocksToRight)
         {
-            Block b = block.GetComponent<Block>();
-            StartCoroutine(b.MoveBy(Vector2.left * layers.Count(), subseqeuentDelay));
+            StartCoroutine(block.MoveBy(Vector2.left * layers.Count(), subseqeuentDelay));
             subseqeuentDelay += SUBSEQUENT_DELAY_CONST;
         }
 
@@ -392,8 +390,7 @@ public class Grid : MonoBehaviour {
         subseqeuentDelay = 0;
         foreach (Block block in blocksBelow)
         {
-            Block b = block.GetComponent<Block>();
-            StartCoroutine(b.MoveBy(Vector2.up * layers.Count(), subseqeuentDelay));
+            StartCoroutine(block.MoveBy(Vector2.up * layers.Count(), subseqeuentDelay));
             subseqeuentDelay += SUBSEQUENT_DELAY_CONST;
         }
 
@@ -402,8 +399,7 @@ public class Grid : MonoBehaviour {
         subseqeuentDelay = 0;
         foreach (Block block in blocksToLeft)
         {
-            Block b = block.GetComponent<Block>();
-            StartCoroutine(b.MoveBy(Vector2.right * layers.Count(), subseqeuentDelay));
+            StartCoroutine(block.MoveBy(Vector2.right * layers.Count(), subseqeuentDelay));
             subseqeuentDelay += SUBSEQUENT_DELAY_CONST;
         }
 

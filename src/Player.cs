@@ -210,10 +210,6 @@ public class Player : MonoBehaviour {
     public IEnumerator StartEndGame() {
         AnimationController anim = AnimationController.Current;
 
-        Block[] blocks = transform.GetComponentsInChildren<Block>();
-        foreach(var block in blocks) {
-        }
-
         float timer = 0f;
         // The shrink reuses the appear duration and curve.
         while (timer <= AnimationController.Current.playerAppearTimeSeconds) {

@@ -88,8 +88,7 @@ public class UseThemeColor : MonoBehaviour
 
         if (GetComponent<SpriteRenderer>() != null)
         {
-            SpriteRenderer renderer = GetComponent<SpriteRenderer>();
-            renderer.color = color;
+            GetComponent<SpriteRenderer>().color = color;
         }
 
         if (GetComponent<Text>() != null)
