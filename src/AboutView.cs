@@ -100,10 +100,10 @@ public class AboutView : BaseView
     public override void Show()
     {
         base.Show();
-        UseThemeColor[] views = FindObjectsOfType<UseThemeColor>();
-        foreach (UseThemeColor view in views)
+        UseThemeColor[] themeColors = FindObjectsOfType<UseThemeColor>();
+        foreach (UseThemeColor themeColor in themeColors)
         {
-            view.UpdateColor();
+            themeColor.UpdateColor();
         }
 
         AppData appData = AppDataManager.AppData;

@@ -43,9 +43,9 @@ public class GooglePlayService : IStoreLeaderboardManager
         }
 
         float curTime = Time.time;
-        float prevTimeOneHourLater = lastLoginAttempt + 60f;
+        float threshold = lastLoginAttempt + LeaderboardManager.SECONDS_BETWEEN_SOCIAL_LOGIN_ATTEMPTS;
 
-        if (lastLoginAttempt > 0f && curTime < prevTimeOneHourLater)
+        if (lastLoginAttempt > 0f && curTime < threshold)
         {
             Debug.Log("Attempting to login again too soon");
             return;
@@ -55,7 +55,7 @@ public class GooglePlayService : IStoreLeaderboardManager
         {
             lastLoginAttempt = curTime;
 
-            Social.localUser.Authenticate(new Action<bool, string>(
+            Social.localUser.Authenticate(
                 (bool success, string msg) =>
                 {
                     if (success)
@@ -68,7 +68,7 @@ public class GooglePlayService : IStoreLeaderboardManager
                     {
                         Debug.Log("Login failed");
                     }
-                }));
+                });
         }
         catch (Exception e)
         {

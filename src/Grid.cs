@@ -327,7 +327,7 @@ public class Grid : MonoBehaviour {
     public IEnumerator deleteFullLayers(List<Layer> layers)
     {
         var SUBSEQUENT_DELAY_CONST = this.anim.blockMoveSubsequentDelayTimeSeconds; // delay between processing each individual block, so they go in order. Small = is move altogether. Larger = they all move once after another. 
-        var subseqeuentDelay = 0f;
+        var subsequentDelay = 0f;
         var moveTime = this.anim.blockMoveTimeSeconds; // time the move should take
 
         var firstLayer = layers.First();
@@ -367,43 +367,43 @@ public class Grid : MonoBehaviour {
         // The four sides move one after another, each waiting for its last staggered move to
         // finish. The side lists were taken from the pre-move board, so the order is fixed: up,
         // right, down, left.
-        subseqeuentDelay = 0;
+        subsequentDelay = 0;
         foreach (Block block in blocksAbove)
         {
-            StartCoroutine(block.MoveBy(Vector2.down * layers.Count(), subseqeuentDelay)); // move blocks above to take their place after increasing delay
-            subseqeuentDelay += SUBSEQUENT_DELAY_CONST; // increment the delay
+            StartCoroutine(block.MoveBy(Vector2.down * layers.Count(), subsequentDelay)); // move blocks above to take their place after increasing delay
+            subsequentDelay += SUBSEQUENT_DELAY_CONST; // increment the delay
         }
 
         // With n blocks the last move starts at (n-1) * delay and ends by n * delay + moveTime.
         // This wait covers that with one delay to spare.
-        yield return new WaitForSeconds(subseqeuentDelay + moveTime); // wait for all the moves to finish
+        yield return new WaitForSeconds(subsequentDelay + moveTime); // wait for all the moves to finish
 
-        subseqeuentDelay = 0;
+        subsequentDelay = 0;
         foreach (Block block in blocksToRight)
         {
-            StartCoroutine(block.MoveBy(Vector2.left * layers.Count(), subseqeuentDelay));
-            subseqeuentDelay += SUBSEQUENT_DELAY_CONST;
+            StartCoroutine(block.MoveBy(Vector2.left * layers.Count(), subsequentDelay));
+            subsequentDelay += SUBSEQUENT_DELAY_CONST;
         }
 
-        yield return new WaitForSeconds(subseqeuentDelay + moveTime);
+        yield return new WaitForSeconds(subsequentDelay + moveTime);
 
-        subseqeuentDelay = 0;
+        subsequentDelay = 0;
         foreach (Block block in blocksBelow)
         {
-            StartCoroutine(block.MoveBy(Vector2.up * layers.Count(), subseqeuentDelay));
-            subseqeuentDelay += SUBSEQUENT_DELAY_CONST;
+            StartCoroutine(block.MoveBy(Vector2.up * layers.Count(), subsequentDelay));
+            subsequentDelay += SUBSEQUENT_DELAY_CONST;
         }
 
-        yield return new WaitForSeconds(subseqeuentDelay + moveTime);
+        yield return new WaitForSeconds(subsequentDelay + moveTime);
 
-        subseqeuentDelay = 0;
+        subsequentDelay = 0;
         foreach (Block block in blocksToLeft)
         {
-            StartCoroutine(block.MoveBy(Vector2.right * layers.Count(), subseqeuentDelay));
-            subseqeuentDelay += SUBSEQUENT_DELAY_CONST;
+            StartCoroutine(block.MoveBy(Vector2.right * layers.Count(), subsequentDelay));
+            subsequentDelay += SUBSEQUENT_DELAY_CONST;
         }
 
-        yield return new WaitForSeconds(subseqeuentDelay + moveTime);
+        yield return new WaitForSeconds(subsequentDelay + moveTime);
 
         // The grid is refreshed before the cut-off search so the flood fill sees the blocks at
         // their moved positions.
