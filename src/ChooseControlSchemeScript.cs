@@ -66,7 +66,7 @@ public class ChooseControlSchemeScript : BaseModalView
         {
             // Shows only the blurb whose object name matches "text" plus the scheme name, ignoring
             // case, e.g. "TextTaps" for Taps.
-            lblBlurb.SetActive(((lblBlurb.name.ToLower()) == ("text" + controlScheme.ToString().ToLower())));
+            lblBlurb.SetActive(lblBlurb.name.ToLower() == "text" + controlScheme.ToString().ToLower());
         }
         if (AppDataManager.AppData.hasAskedToChooseControlScheme)
         {

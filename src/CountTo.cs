@@ -31,7 +31,7 @@ public class CountTo : MonoBehaviour
         }
     }
 
-    private System.Collections.Generic.IEnumerator<float> DoCount()
+    private System.Collections.IEnumerator DoCount()
     {
         float timer = 0; // Timer to count up
         // The last step may stop short of the target, so the exact value is written after the

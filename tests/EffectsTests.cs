@@ -1,4 +1,4 @@
-// Job 18: the UI effects, on objects built as a scene would hold them (nothing in the project uses them yet).
+// The UI effects, on objects built as a scene would hold them (nothing in the project uses them yet).
 using System;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 1–7: start a game, move and rotate the player, falling groups, catching, clearing rings, levels, game over.
+// Start a game, move and rotate the player, falling groups, catching, clearing rings, levels, game over.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Jobs 8–9: the bomb and the swap-next power-ups.
+// The bomb and the swap-next power-ups.
 using System.Linq;
 using UnityEngine;
 using Xunit;

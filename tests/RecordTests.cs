@@ -1,4 +1,4 @@
-// Jobs 15–17: leaderboards by the player's preference, the saved record across a restart, the debug test group.
+// Leaderboards by the player's preference, the saved record across a restart, the debug test group.
 using System.Collections.Generic;
 using GooglePlayGames;
 using UnityEngine;

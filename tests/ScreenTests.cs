@@ -1,4 +1,4 @@
-// Jobs 10–13: the day/night theme, the screens, the About screen and the control scheme chooser.
+// The day/night theme, the screens, the About screen and the control scheme chooser.
 using System;
 using System.IO;
 using System.Linq;

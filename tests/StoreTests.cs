@@ -1,4 +1,4 @@
-// Job 14: the store dialog, the billing stand-in's unpaid answers, and a paid answer by the test's own call.
+// The store dialog, the billing stand-in's unpaid answers, and a paid answer by the test's own call.
 using UnityEngine.Purchasing;
 using Xunit;
 
