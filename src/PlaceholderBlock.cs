@@ -14,7 +14,7 @@ public class PlaceholderBlock : MonoBehaviour {
             // Scale up
             transform.localScale = Vector3.Lerp(
                 Vector3.zero,
-                new Vector3(1f, 1f, 1f),
+                Vector3.one,
                 anim.placeholderBlockAppearAnimCurve.Evaluate(timer / anim.placeholderBlockAppearTimeSeconds)
             );
 
@@ -24,7 +24,7 @@ public class PlaceholderBlock : MonoBehaviour {
         }
 
         // The loop can stop short of the curve's end, so the final scale is set exactly.
-        transform.localScale = new Vector3(1f, 1f, 1f);
+        transform.localScale = Vector3.one;
     }
 
     public IEnumerator StartRipple(float initialDelay) {
@@ -34,7 +34,7 @@ public class PlaceholderBlock : MonoBehaviour {
         yield return new WaitForSeconds(initialDelay);
         float timer = 0f;
 
-        Vector3 normalScale = new Vector3(1f, 1f, 1f);
+        Vector3 normalScale = Vector3.one;
         Vector3 rippleScale = new Vector3(anim.blockAddToPlayerScaleTo, anim.blockAddToPlayerScaleTo, 1f);
         // Animate the blocks scaling up and down as they enter the player
         while (timer <= AnimationController.Current.blockAddToPlayerTimeSeconds) {
@@ -70,7 +70,7 @@ public class PlaceholderBlock : MonoBehaviour {
 
             // Scale down
             transform.localScale = Vector3.Lerp(
-                new Vector3(1f, 1f, 1f),
+                Vector3.one,
                 Vector3.zero,
                 anim.placeholderBlockHideAnimCurve.Evaluate(timer / anim.placeholderBlockHideTimeSeconds)
             );

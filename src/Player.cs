@@ -41,16 +41,16 @@ public class Player : MonoBehaviour {
         // Need to calculate movement
 
         if (Input.GetKeyDown(KeyCode.LeftArrow)) {
-            TryMove(new Vector3(-1, 0, 0));
+            TryMove(Vector3.left);
         }
         else if (Input.GetKeyDown(KeyCode.RightArrow)) {
-            TryMove(new Vector3(1, 0, 0));
+            TryMove(Vector3.right);
         }
         else if (Input.GetKeyDown(KeyCode.UpArrow)) {
-            TryMove(new Vector3(0, 1, 0));
+            TryMove(Vector3.up);
         }
         else if (Input.GetKeyDown(KeyCode.DownArrow)) {
-            TryMove(new Vector3(0, -1, 0));
+            TryMove(Vector3.down);
         }
         else if (Input.GetKeyDown(KeyCode.Space)) {
             TryRotate();
@@ -195,7 +195,7 @@ public class Player : MonoBehaviour {
             // Scale up
             transform.localScale = Vector3.Lerp(
                 Vector3.zero,
-                new Vector3(1f,1f,1f),
+                Vector3.one,
                 anim.playerAppearAnimCurve.Evaluate(timer / anim.playerAppearTimeSeconds)
             );
 
@@ -204,7 +204,7 @@ public class Player : MonoBehaviour {
             yield return null;
         }
 
-        transform.localScale = new Vector3(1f, 1f, 1f);
+        transform.localScale = Vector3.one;
     }
 
     public IEnumerator StartEndGame() {
@@ -216,7 +216,7 @@ public class Player : MonoBehaviour {
 
             // Scale down
             transform.localScale = Vector3.Lerp(
-                new Vector3(1f, 1f, 1f),
+                Vector3.one,
                 Vector3.zero,
                 anim.playerAppearAnimCurve.Evaluate(timer / anim.playerAppearTimeSeconds)
             );
